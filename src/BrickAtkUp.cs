@@ -1,0 +1,14 @@
+using UnityEngine;
+
+/// <summary>
+/// Raises attack through a buff, then refreshes the shown values.
+/// </summary>
+public class BrickAtkUp : BrickItems
+{
+    
+    public override void hitEffect()
+    {
+        FindObjectOfType<BuffManager>().buff(5010);
+        system.refreshUI();
+    }
+}

@@ -1,0 +1,13 @@
+using UnityEngine;
+
+/// <summary>
+/// Grants a speed buff and refreshes the UI.
+/// </summary>
+public class BrickFast : BrickItems
+{
+    public override void hitEffect()
+    {
+        FindObjectOfType<BuffManager>().buff(5410);
+        system.refreshUI();
+    }
+}

@@ -1,0 +1,17 @@
+using UnityEngine;
+
+public class OpenURL : MonoBehaviour
+{
+    public void openUrl(string url)
+    {
+        Application.OpenURL(url);
+    }
+
+    public void openUrl(TextAsset text)
+    {
+        // The asset's whole text is passed on unchanged, including any trailing newline.
+        string strLink =  text.text;
+        Application.OpenURL(strLink);
+    }
+
+}
