@@ -41,9 +41,8 @@ public class ImagePulse : MonoBehaviour
     }
     private void timeEffect()
     {
-        // Grows by pulseSize times the base scale every physics step until the beat reset restores
-        // it.
-        image.localScale = image.localScale + pulseSize * imageScale;
+        // Grows by pulseSize times the base scale per second until the beat reset restores it.
+        image.localScale = image.localScale + pulseSize * imageScale * Time.deltaTime;
     }
     private void pulse()
     {
