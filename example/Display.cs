@@ -23,7 +23,7 @@ public static class Display
         {
             Line(pulse.name + " scale " + F(pulse.transform.localScale.x));
         }
-        foreach (Text text in Object.FindObjectsOfType<Text>().Where(t => t.transform.parent?.GetComponent<BrickBase>() == null))
+        foreach (Text text in Object.FindObjectsOfType<Text>().Where(t => t.transform.parent?.GetComponent<BrickBase>() == null && t.name != "BuffTime"))
         {
             Line(text.name + ": " + text.text.Replace("\n", "\n    "));
         }
@@ -59,7 +59,7 @@ public static class Display
         }
         foreach (BuffBase buff in Object.FindObjectsOfType<BuffBase>().Where(b => b.OnBuff))
         {
-            Line("buff " + buff.GetType().Name);
+            Line("buff " + buff.GetType().Name + " " + Object.FindObjectsOfType<Text>().First(t => t.name == "BuffTime").text);
         }
         BossAbu boss = Object.FindObjectOfType<BossAbu>();
         if (boss != null && boss.State != NPCbase.NPC_STATE_UNACT)

@@ -78,10 +78,10 @@ public static class Program
                 }
                 break;
             case "aim":
-                Object.FindObjectOfType<BallHero>()?.setVelocity(new Vector2(float.Parse(rest, CultureInfo.InvariantCulture), 0));
+                Board()?.setVelocity(new Vector2(float.Parse(rest, CultureInfo.InvariantCulture), 0));
                 break;
             case "shoot":
-                Object.FindObjectOfType<BallHero>()?.shoot();
+                Board()?.shoot();
                 break;
             case "key":
                 if (rest == "escape")
@@ -100,5 +100,12 @@ public static class Program
         {
             Engine.Step();
         }
+    }
+
+    /// <summary>The hero that the drag control reaches; the pause and game-over panels cover the board.</summary>
+    static BallHero Board()
+    {
+        bool covered = Object.FindObjectsOfType<RectTransform>().Any(panel => panel.name == "PausePanel" || panel.name == "GameOverPanel");
+        return covered ? null : Object.FindObjectOfType<BallHero>();
     }
 }

@@ -62,7 +62,7 @@ public class Boom : MonoBehaviour
             {
                 float distance = Vector2.Distance(transform.position, bricks[i].transform.position);
                 int lossDamage = Mathf.RoundToInt(DecayRate.Evaluate(distance / Range) * damage);
-                bricks[i].GetComponent<BrickBase>().hit(damage);
+                bricks[i].GetComponent<BrickBase>().hit(lossDamage);
             }
             
         }
