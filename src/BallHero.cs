@@ -231,6 +231,7 @@ public class BallHero : BallBase
     {
         data.Damage++;
         data.Ball = (int)(data.Ball * 0.6f);
+        data.LeftBall = data.Ball;
         system.refreshUI();
     }
 
