@@ -43,45 +43,52 @@ public static class Program
         PlayerPrefs.Save();
     }
 
-    /// <summary>Does what the player does, then lets a frame pass (wait N lets N pass).</summary>
+    /// <summary>Does what the player does in the next frame (wait N lets N frames pass).</summary>
     public static void Run(string command)
     {
         string[] words = command.Split(' ', 2);
         string rest = words.Length > 1 ? words[1] : string.Empty;
         int frames = 1;
+        Action input = null;
         switch (words[0])
         {
             case "wait":
                 frames = rest.Length > 0 ? int.Parse(rest) : 1;
                 break;
             case "click":
-                Button button = Object.FindObjectsOfType<Button>().FirstOrDefault(b => b.name == rest);
-                if (button == null)
+                input = () =>
                 {
-                    Console.WriteLine("no active button " + rest);
-                }
-                else if (button.interactable)
-                {
-                    button.onClick.Invoke();
-                }
+                    Button button = Object.FindObjectsOfType<Button>().FirstOrDefault(b => b.name == rest);
+                    if (button == null)
+                    {
+                        Console.WriteLine("no active button " + rest);
+                    }
+                    else if (button.interactable)
+                    {
+                        button.onClick.Invoke();
+                    }
+                };
                 break;
             case "slide":
                 int space = rest.LastIndexOf(' ');
-                Slider slider = Object.FindObjectsOfType<Slider>().FirstOrDefault(s => s.name == rest.Substring(0, Math.Max(space, 0)));
-                if (slider == null)
+                input = () =>
                 {
-                    Console.WriteLine("no active slider " + rest);
-                }
-                else
-                {
-                    slider.value = float.Parse(rest.Substring(space + 1), CultureInfo.InvariantCulture);
-                }
+                    Slider slider = Object.FindObjectsOfType<Slider>().FirstOrDefault(s => s.name == rest.Substring(0, Math.Max(space, 0)));
+                    if (slider == null)
+                    {
+                        Console.WriteLine("no active slider " + rest);
+                    }
+                    else
+                    {
+                        slider.value = float.Parse(rest.Substring(space + 1), CultureInfo.InvariantCulture);
+                    }
+                };
                 break;
             case "aim":
-                Board()?.setVelocity(new Vector2(float.Parse(rest, CultureInfo.InvariantCulture), 0));
+                input = () => Board()?.setVelocity(new Vector2(float.Parse(rest, CultureInfo.InvariantCulture), 0));
                 break;
             case "shoot":
-                Board()?.shoot();
+                input = () => Board()?.shoot();
                 break;
             case "key":
                 if (rest == "escape")
@@ -98,7 +105,7 @@ public static class Program
         }
         for (int i = 0; i < frames && !Engine.QuitRequested; i++)
         {
-            Engine.Step();
+            Engine.Step(i == 0 ? input : null);
         }
     }
 

@@ -110,8 +110,9 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>One frame of 0.02 s: Start, FixedUpdate, physics, Update, due timers, then destroys and scene load.</summary>
-        public static void Step()
+        /// <summary>One frame of 0.02 s: Start, the player's input, FixedUpdate, physics, Update, due timers, then
+        /// destroys and scene load.</summary>
+        public static void Step(Action input = null)
         {
             foreach (Component component in ActiveComponents())
             {
@@ -121,6 +122,7 @@ namespace UnityEngine
                     Send(component, "Start");
                 }
             }
+            input?.Invoke();
             SendToStarted("FixedUpdate");
             Physics2D.Step();
             SendToStarted("Update");
