@@ -64,7 +64,9 @@ public static class Display
         BossAbu boss = Object.FindObjectOfType<BossAbu>();
         if (boss != null && boss.State != NPCbase.NPC_STATE_UNACT)
         {
-            Line("boss state " + boss.State + ", hp " + boss.Hp + "/" + boss.MaxHp + ", " + boss.NpcAnimator.CurrentState);
+            bool shown = boss.transform.Find("Sprites").gameObject.activeSelf, shield = boss.transform.Find("Shield").gameObject.activeSelf;
+            Line("boss state " + boss.State + ", hp " + boss.Hp + "/" + boss.MaxHp + ", " + boss.NpcAnimator.CurrentState
+                + (shown ? ", shown" : string.Empty) + (shield ? " with shield" : string.Empty));
         }
         return screen.ToString();
     }

@@ -149,6 +149,7 @@ public class GameSystem : MonoBehaviour
                 helper.showHelp(6);
                 break;
         }
+        refreshUI();
     }
     /// <summary>
     /// 刷新UI

@@ -51,6 +51,7 @@ namespace UnityEngine
     {
         const float Gravity = -9.81f;
         const int Substeps = 4;
+        const float RestingGap = 0.01f;
         static HashSet<(Collider2D, Collider2D)> contacts = new HashSet<(Collider2D, Collider2D)>();
         static HashSet<(Collider2D, Collider2D)> overlaps = new HashSet<(Collider2D, Collider2D)>();
 
@@ -133,6 +134,11 @@ namespace UnityEngine
                             touching.Add((circle, box));
                         }
                     }
+                }
+                // A body resting on a box stays in contact while it sinks and is pushed out again.
+                foreach (BoxCollider2D box in solids.Where(b => Push(circle.Center, circle.Radius + RestingGap, b).HasValue))
+                {
+                    touching.Add((circle, box));
                 }
             }
             var overlapping = new HashSet<(Collider2D, Collider2D)>();
