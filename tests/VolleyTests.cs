@@ -31,6 +31,8 @@ public class VolleyTests
         Assert.Contains("BallsLeft: 1", Display.Render());
         Assert.Contains("BallsLeft: 0", Play.Do("wait 4"));
         Assert.True(Play.Find<BallHero>().transform.position.y > -3.8f, "the hero went last");
+        Play.Volley();
+        Assert.Equal(-3.89f, Play.Find<BallHero>().transform.position.y, 2);
     }
 
     [Fact]

@@ -116,7 +116,8 @@ namespace UnityEngine
                 }
                 body.velocity += body.force * dt + new Vector2(0, Gravity * body.gravityScale * dt);
                 body.force = Vector2.zero;
-                for (int i = 0; i < Substeps; i++)
+                // The body stops for this step where it first touches a box.
+                for (int i = 0, count = touching.Count; i < Substeps && touching.Count == count; i++)
                 {
                     body.transform.position += (Vector3)(body.velocity * (dt / Substeps));
                     foreach (BoxCollider2D box in solids)
@@ -165,10 +166,14 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>To the collider's object, and to the object of the body it hangs under.</summary>
+        /// <summary>To the collider's object, and to the object of the body that a bodiless collider hangs under.</summary>
         static void Tell(Collider2D collider, string message, object arg)
         {
             Engine.SendToObject(collider.gameObject, message, arg);
+            if (collider.GetComponent<Rigidbody2D>() != null)
+            {
+                return;
+            }
             for (Transform parent = collider.transform.parent; parent != null; parent = parent.parent)
             {
                 if (parent.GetComponent<Rigidbody2D>() != null)
