@@ -2,6 +2,7 @@
 // The host (the example or a test) registers the scene builders, loads a scene and steps frames.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -343,10 +344,10 @@ namespace UnityEngine
         }
 
         public static int GetInt(string key, int defaultValue) => int.Parse(Get(key, "int", defaultValue.ToString()));
-        public static float GetFloat(string key, float defaultValue) => float.Parse(Get(key, "float", defaultValue.ToString("R", System.Globalization.CultureInfo.InvariantCulture)), System.Globalization.CultureInfo.InvariantCulture);
+        public static float GetFloat(string key, float defaultValue) => float.Parse(Get(key, "float", defaultValue.ToString("R", CultureInfo.InvariantCulture)), CultureInfo.InvariantCulture);
         public static string GetString(string key, string defaultValue) => Get(key, "string", defaultValue);
         public static void SetInt(string key, int value) => Values[key] = ("int", value.ToString());
-        public static void SetFloat(string key, float value) => Values[key] = ("float", value.ToString("R", System.Globalization.CultureInfo.InvariantCulture));
+        public static void SetFloat(string key, float value) => Values[key] = ("float", value.ToString("R", CultureInfo.InvariantCulture));
         public static void SetString(string key, string value) => Values[key] = ("string", value);
         public static void DeleteAll() => Values.Clear();
 

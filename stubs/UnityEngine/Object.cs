@@ -123,11 +123,6 @@ namespace UnityEngine
         {
             return Engine.Find<T>().ToArray();
         }
-
-        public override string ToString()
-        {
-            return name;
-        }
     }
 
     public sealed class GameObject : Object
