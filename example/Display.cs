@@ -39,7 +39,7 @@ public static class Display
         foreach (var row in Object.FindObjectsOfType<BrickBase>().GroupBy(b => F(b.transform.position.y)).OrderByDescending(r => float.Parse(r.Key, CultureInfo.InvariantCulture)))
         {
             Line("row y " + row.Key + ": " + string.Join(" ", row.OrderBy(b => b.transform.position.x).Select(b =>
-                F(b.transform.position.x) + (b is BrickSimple ? " " + b.Durability : " " + b.name.Replace("(Clone)", string.Empty)))));
+                F(b.transform.position.x) + (b is BrickSimple ? (b.name.StartsWith("Strong") ? " strong " : " ") + b.Durability : " " + b.name.Replace("(Clone)", string.Empty)))));
         }
         BallHero hero = Object.FindObjectOfType<BallHero>();
         if (hero != null)
