@@ -56,7 +56,7 @@ namespace UnityEngine
 
         static GameObject Copy(GameObject original, Transform parent, Dictionary<Object, Object> map)
         {
-            var copy = new GameObject(original, parent);
+            var copy = new GameObject(original);
             map[original] = copy;
             foreach (Component component in original.components)
             {
@@ -149,7 +149,7 @@ namespace UnityEngine
             Engine.Register(this);
         }
 
-        internal GameObject(GameObject original, Transform parent)
+        internal GameObject(GameObject original)
         {
             name = original.name;
             tag = original.tag;
