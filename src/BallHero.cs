@@ -225,13 +225,17 @@ public class BallHero : BallBase
     }
 
     /// <summary>
-    /// Trades balls for damage; the cast truncates, so 1 ball becomes 0 and 3 becomes 1.
+    /// Trades balls for damage; the cast truncates, so 1 ball becomes 0 and 3 becomes 1. Between
+    /// volleys the balls left follow; a running volley keeps its count.
     /// </summary>
     public void concentrate()
     {
         data.Damage++;
         data.Ball = (int)(data.Ball * 0.6f);
-        data.LeftBall = data.Ball;
+        if (!isShot)
+        {
+            data.LeftBall = data.Ball;
+        }
         system.refreshUI();
     }
 

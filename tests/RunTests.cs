@@ -141,6 +141,15 @@ public class RunTests
         Assert.Contains("Balls: 90 x 2", screen);
         Assert.Contains("BallsLeft: 90", screen);
         Assert.Contains("[Concentrate (off)]", Play.Do("aim 0", "shoot"));
+        // A trade while the hero is in flight keeps the volley's count: it fires no more copies.
+        Play.Data.Ball = 100;
+        while (Play.Data.LeftBall > 0)
+        {
+            Play.Do("wait");
+        }
+        Play.Do("wait 3", "click Concentrate", "wait 10");
+        Assert.Equal(0, Play.Data.LeftBall);
+        Assert.Contains("BallsLeft: 60", Play.Volley());
     }
 
     [Fact]
