@@ -49,6 +49,8 @@ public class BallHero : BallBase
         brickScroll = FindObjectOfType<BrickScroll>();
         shootLine = GetComponentInChildren<LineRenderer>();
         skill = FindObjectOfType<SkillManager>();
+        // This Awake hides BallBase's, so the hero takes the "ball" tag here.
+        gameObject.tag = "ball";
 
         reset();
     }
