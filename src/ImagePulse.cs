@@ -41,8 +41,8 @@ public class ImagePulse : MonoBehaviour
     }
     private void timeEffect()
     {
-        // Grows by pulseSize times the base scale per second until the beat reset restores it.
-        image.localScale = image.localScale + pulseSize * imageScale * Time.deltaTime;
+        // Grows by pulseSize times the base scale over a beat until the beat reset restores it.
+        image.localScale = image.localScale + pulseSize * imageScale * Time.deltaTime / time;
     }
     private void pulse()
     {

@@ -88,7 +88,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void TitleSwellsByATenthOverABeat()
+    public void TitleSwellsByPulseSizeOverABeat()
     {
         Play.Open("Menu");
         Transform title = Play.Find<ImagePulse>().transform;
@@ -98,7 +98,7 @@ public class MenuTests
             Play.Do("wait");
             largest = System.Math.Max(largest, title.localScale.x);
         }
-        Assert.InRange(largest, 1.09f, 1.11f);
+        Assert.InRange(largest, 1.18f, 1.21f);
     }
 
     [Theory]
