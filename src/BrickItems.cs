@@ -38,6 +38,7 @@ public abstract class BrickItems : BrickBase
 
     [SerializeField]
     private int moveStep = 3;
+    private bool used;
 
     public int ItemType
     {
@@ -55,10 +56,16 @@ public abstract class BrickItems : BrickBase
     }
 
     /// <summary>
-    /// The effect runs before Destroy, so it can still use this brick's position and fields.
+    /// The effect runs before Destroy, so it can still use this brick's position and fields. Destroy
+    /// waits until the end of the frame, so a second hit before then is ignored.
     /// </summary>
     public override void hit(int damage)
     {
+        if (used)
+        {
+            return;
+        }
+        used = true;
         hitEffect();
         system.playSound(itemAudio);
         Instantiate(effect, transform.position, Quaternion.Euler(Vector3.zero));
