@@ -154,8 +154,8 @@ public class BallHero : BallBase
             isShot = true;
             system.refreshUI();
             dismissLine();
-            skill.freezeSkill(0, false);
-            skill.freezeSkill(1, true);
+            skill.freezeSkill(SkillManager.SKILL_STOPSHOOTING, false);
+            skill.freezeSkill(SkillManager.SKILL_CONCENTRATE, true);
         }
     }
     /// <summary>
@@ -176,10 +176,10 @@ public class BallHero : BallBase
         Force = defaultForce;
         transform.position = new Vector2(0, resetPointY);
         deleteBalls();
-        skill.freezeSkill(0, true);
+        skill.freezeSkill(SkillManager.SKILL_STOPSHOOTING, true);
         if (data.StoryProgress > 1)
         {
-            skill.unlockSkill(1);
+            skill.unlockSkill(SkillManager.SKILL_CONCENTRATE);
         }
         if (test)
         {
@@ -222,7 +222,7 @@ public class BallHero : BallBase
             isShot = false;
             onLand = true;
             isClear = false;
-            skill.freezeSkill(0, true);
+            skill.freezeSkill(SkillManager.SKILL_STOPSHOOTING, true);
         }
     }
 
@@ -287,7 +287,7 @@ public class BallHero : BallBase
             brickScroll.create();
             isShot = false;
             isClear = false;
-            skill.freezeSkill(0, true);
+            skill.freezeSkill(SkillManager.SKILL_STOPSHOOTING, true);
         }
     }
 

@@ -41,7 +41,7 @@ public class BossAbu : NPCbase
 
     private void Start()
     {
-        State = 255;
+        State = NPC_STATE_UNACT;
         NpcAnimator = GetComponent<Animator>();
         Gamesystem = FindObjectOfType<GameSystem>();
         dialogUtil = GetComponent<NPCDialogUtil>();
@@ -74,7 +74,7 @@ public class BossAbu : NPCbase
     {
         Gamesystem.playBgm("bossIdle");
         NpcAnimator.Play("Abu-enter");
-        State = 0;
+        State = NPC_STATE_OP_WAIT;
         bgPanel.gameObject.SetActive(true);
         NpcAnimator.SetBool("active", true);
         sprites.SetActive(true);
@@ -89,7 +89,7 @@ public class BossAbu : NPCbase
     {
         Instantiate(goAwayEffect);
         dialogUtil.dismissPopWindow();
-        State = 255;
+        State = NPC_STATE_UNACT;
         bgPanel.gameObject.SetActive(false);
         HUDPanel.gameObject.SetActive(false);
         sprites.SetActive(false);
@@ -105,7 +105,7 @@ public class BossAbu : NPCbase
             showButton(false);
             dialogUtil.dismissPopWindow();
         }
-        State = 255;
+        State = NPC_STATE_UNACT;
         bgPanel.gameObject.SetActive(false);
         HUDPanel.gameObject.SetActive(false);
         sprites.SetActive(false);
@@ -117,31 +117,31 @@ public class BossAbu : NPCbase
        if( NpcAnimator.GetCurrentAnimatorClipInfoCount(0) > 0)
         animString = NpcAnimator.GetCurrentAnimatorClipInfo(0)[0].clip.name;
         // The opening lines start once the enter animation has reached idle.
-        if (animString== "Abu-idle" && State ==0)//开场
+        if (animString== "Abu-idle" && State == NPC_STATE_OP_WAIT)//开场
         {
             State++;
             kotobaIndex = 0;
             nextKotoba();
         }
-        if (State == 1 && dialogUtil.PopFinished)
+        if (State == NPC_STATE_OP && dialogUtil.PopFinished)
         {
             showButton(true);
         }
         // Boss defeated: the board is cleared, shooting stops, healing is cancelled and the ending
         // lines begin.
-        if (State == 2 && Hp <= 0)
+        if (State == NPC_STATE_FIGHT && Hp <= 0)
         {
             scroll.clear();
             hero.stopShooting();
             bgPanel.gameObject.SetActive(true);
             HUDPanel.gameObject.SetActive(false);
             Gamesystem.playBgm("bossIdle");
-            State = 4;
+            State = NPC_STATE_ED;
             kotobaIndex =0;
             CancelInvoke();
             nextKotoba();
         }
-        if (State == 4 && dialogUtil.PopFinished)
+        if (State == NPC_STATE_ED && dialogUtil.PopFinished)
         {
             showButton(true);
         }
@@ -190,7 +190,7 @@ public class BossAbu : NPCbase
         {
             key = 0;
         }
-        if (State == 1)
+        if (State == NPC_STATE_OP)
         {
             showButton(false);
             print(key+":index "+kotobaIndex+" - "+ opKotoba[key].Length);
@@ -206,7 +206,7 @@ public class BossAbu : NPCbase
             }
             kotobaIndex++;
         }
-        if (State == 4)
+        if (State == NPC_STATE_ED)
         {
             showButton(false);
             print("index " + kotobaIndex);

@@ -8,7 +8,7 @@ public class BrickAtkUp : BrickItems
     
     public override void hitEffect()
     {
-        FindObjectOfType<BuffManager>().buff(5010);
+        FindObjectOfType<BuffManager>().buff(BuffBase.BUFF_ATKUP);
         system.refreshUI();
     }
 }

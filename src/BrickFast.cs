@@ -7,7 +7,7 @@ public class BrickFast : BrickItems
 {
     public override void hitEffect()
     {
-        FindObjectOfType<BuffManager>().buff(5410);
+        FindObjectOfType<BuffManager>().buff(BuffBase.BUFF_FAST);
         system.refreshUI();
     }
 }

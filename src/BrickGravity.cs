@@ -24,7 +24,7 @@ public class BrickGravity : BrickItems
         // same for both.
         if (ItemType%2==0)
         {
-            FindObjectOfType<BuffManager>().buff(5110);
+            FindObjectOfType<BuffManager>().buff(BuffBase.BUFF_FLY);
             BallHero hero = FindObjectOfType<BallHero>();
             hero.changeGravity(gravity);
             hero.changeColor(color);
@@ -32,7 +32,7 @@ public class BrickGravity : BrickItems
         }
         else
         {
-            FindObjectOfType<BuffManager>().buff(5111);
+            FindObjectOfType<BuffManager>().buff(BuffBase.BUFF_HEAVY);
             BallHero hero = FindObjectOfType<BallHero>();
             hero.changeGravity(gravity);
             hero.changeColor(color);

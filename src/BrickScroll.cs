@@ -419,55 +419,55 @@ public class BrickScroll : MonoBehaviour
 
         switch (type)
         {
-            case 1010:
+            case BrickItems.ITEM_ADDBALL1:
                 obj = Instantiate(perItemAddBall, transform);
                 break;
-            case 1020:
+            case BrickItems.ITEM_ADDBALL2:
                 obj = Instantiate(perItemAddBall2, transform);
                 break;
-            case 1030:
+            case BrickItems.ITEM_ADDBALL3:
                 obj = Instantiate(perItemAddBall3, transform);
                 break;
-            case 1110:
+            case BrickItems.ITEM_ADDANGLE:
                 obj = Instantiate(perItemAddAngle, transform);
                 break;
-            case 1111:
+            case BrickItems.ITEM_MINANGLE:
                 obj = Instantiate(perItemMinAngle, transform);
                 break;
-            case 1210:
+            case BrickItems.ITEM_ADDSPEED:
                 obj = Instantiate(perItemAddSpeed, transform);
                 break;
-            case 1211:
+            case BrickItems.ITEM_MINSPEED:
                 obj = Instantiate(perItemMinSpeed, transform);
                 break;
-            case 1310:
+            case BrickItems.ITEM_BOMB:
                 obj = Instantiate(perItemSmallBomb, transform);
                 break;
-            case 1320:
+            case BrickItems.ITEM_NUCLEAR:
                 obj = Instantiate(perItemNuclear, transform);
                 break;
-            case 1411:
+            case BrickItems.ITEM_STOP:
                 obj = Instantiate(perItemStop, transform);
                 break;
-            case 1421:
+            case BrickItems.ITEM_DEAD:
                 obj = Instantiate(perItemDead, transform);
                 break;
-            case 1500:
+            case BrickItems.ITEM_ATKUP:
                 obj = Instantiate(perItemAtkUp, transform);
                 break;
-            case 1600:
+            case BrickItems.ITEM_FLY:
                 obj = Instantiate(perItemFly, transform);
                 break;
-            case 1601:
+            case BrickItems.ITEM_HEAVY:
                 obj = Instantiate(perItemHeavy, transform);
                 break;
-            case 1700:
+            case BrickItems.ITEM_FAST:
                 obj = Instantiate(perItemFast, transform);
                 break;
-            case 1800:
+            case BrickItems.ITEM_BREAK:
                 obj = Instantiate(perItemBreak, transform);
                 break;
-            case 1801:
+            case BrickItems.ITEM_SHIELD:
                 obj = Instantiate(perItemShield, transform);
                 break;
         }

@@ -137,14 +137,14 @@ public class GameSystem : MonoBehaviour
             case 1:
                 bossShow = false;
                 data.Point += 20000;
-                skill.unlockSkill(1);
+                skill.unlockSkill(SkillManager.SKILL_CONCENTRATE);
                 data.StoryProgress = 2;
                 helper.showHelp(4);
                 break;
             case 2:
                 bossShow = false;
                 data.Point += 50000;
-                skill.unlockSkill(1);
+                skill.unlockSkill(SkillManager.SKILL_CONCENTRATE);
                 data.StoryProgress = 3;
                 helper.showHelp(6);
                 break;
@@ -174,11 +174,11 @@ public class GameSystem : MonoBehaviour
             // this.
             if (data.Ball < 100)
             {
-                skill.freezeSkill(1, true);
+                skill.freezeSkill(SkillManager.SKILL_CONCENTRATE, true);
             }
             else
             {
-                skill.freezeSkill(1, false);
+                skill.freezeSkill(SkillManager.SKILL_CONCENTRATE, false);
             }
             bgmSlider.value = data.BgmVolume;
             soundSlider.value = data.SoundVolume;
@@ -234,7 +234,7 @@ public class GameSystem : MonoBehaviour
     public void saveAndQuit()
     {
         // Progress is saved only while abu.State is 255. Otherwise the game quits without saving.
-        if (abu.State == 255)
+        if (abu.State == NPCbase.NPC_STATE_UNACT)
         {
             saveUtil.saveData();
         }
