@@ -145,149 +145,149 @@ public class BrickScroll : MonoBehaviour
     {
         // Cell width, also used as the drop distance, so rows stay one cell apart; 9 cells gives
         // 0.6.
-        float brick = width / count;
+        float cellWidth = width / count;
         // Existing objects move first so the new row at y 3.8 is not shifted along with them.
-        moveLine(brick);
+        moveLine(cellWidth);
         
         float gradation;                                // 생성될 브릭의 랜덤 그라데이션 값을 할당
         int addBall = 0;
-        int reqPlay;
+        int brickRoll;
         // Set once a brick is placed; the fall-through branch uses it to give a brickless row one
         // brick.
-        bool oneBrikcSpawn = false;
+        bool oneBrickSpawn = false;
         for (int x = 0; x < count; x++)
         {
             // 45% of cells get a brick; the rest roll for an item.
-            reqPlay = Random.Range(0, 100);
-            if (reqPlay < 45)
+            brickRoll = Random.Range(0, 100);
+            if (brickRoll < 45)
             {
                 gradation = Random.Range(0.8f, 1.2f);
                 // Durability varies by up to 20% either way and is truncated, then +1 keeps it at
                 // least 1 even at level 0; level 10 gives 9 to 13.
-                createBrick(brick, (int)(durability * gradation) + 1, x);
-                oneBrikcSpawn = true;
+                createBrick(cellWidth, (int)(durability * gradation) + 1, x);
+                oneBrickSpawn = true;
             }
             else
             {
-                int it = Random.Range(0, 100);
-                if (it < 32)
+                int itemRoll = Random.Range(0, 100);
+                if (itemRoll < 32)
                 {
                     // Only a row's first add-ball item is always allowed. Below level 10 more may
                     // follow while the row total stays small, so the total tops out at 6 (5+1,
                     // 4+2, 3+3).
                     if (addBall == 0 || (data.Level < 10 && addBall <= 5))
                     {
-                        createItem(perItemAddBall, brick, x);
+                        createItem(perItemAddBall, cellWidth, x);
                         addBall++;
                     }
                 }
 
-                else if (it < 40)
+                else if (itemRoll < 40)
                 {
                     if(addBall == 0 || (data.Level < 10 && addBall <= 4))
                     {
-                        createItem(perItemAddBall2, brick, x);
+                        createItem(perItemAddBall2, cellWidth, x);
                         addBall += 2;
                     }
                 }
-                else if (it < 45)
+                else if (itemRoll < 45)
                 {
                     if (addBall == 0 || (data.Level < 10 && addBall <= 3))
                     {
-                        createItem(perItemAddBall3, brick, x);
+                        createItem(perItemAddBall3, cellWidth, x);
                         addBall += 3;
                     }
                 }
-                else if (it < 49)
+                else if (itemRoll < 49)
                 {
-                    createItem(perItemAddSpeed, brick, x);
+                    createItem(perItemAddSpeed, cellWidth, x);
                 }
-                else if (it < 51)
+                else if (itemRoll < 51)
                 {
-                    createItem(perItemMinSpeed, brick, x);
+                    createItem(perItemMinSpeed, cellWidth, x);
                 }
-                else if (it < 54)
+                else if (itemRoll < 54)
                 {
-                    createItem(perItemAddAngle, brick, x);
+                    createItem(perItemAddAngle, cellWidth, x);
                 }
-                else if (it < 56)
+                else if (itemRoll < 56)
                 {
-                    createItem(perItemMinAngle, brick, x);
+                    createItem(perItemMinAngle, cellWidth, x);
                 }
-                else if (it < 59)
+                else if (itemRoll < 59)
                 {
                     // These counters act as cooldowns in levels: once spawned, the item waits its
                     // cycle before it can appear again. They live on this instance only.
                     if (data.Level >= stopCounter)
                     {
-                        createItem(perItemStop, brick, x);
+                        createItem(perItemStop, cellWidth, x);
                         stopCounter = data.Level + stopCycle;
                     }
                 }
-                else if (it < 62)
+                else if (itemRoll < 62)
                 {
                     if (data.Level >= bombCounter)
                     {
-                        createItem(perItemSmallBomb, brick, x);
+                        createItem(perItemSmallBomb, cellWidth, x);
                         bombCounter = data.Level + bombCycle;
                     }
                 }
-                else if (it < 64)
+                else if (itemRoll < 64)
                 {
                     if (data.Level >= nuclearCounter)
                     {
-                        createItem(perItemNuclear, brick, x);
+                        createItem(perItemNuclear, cellWidth, x);
                         nuclearCounter = data.Level + nuclearCycle;
                     }
                 }
-                else if (it < 66)
+                else if (itemRoll < 66)
                 {
                     if (data.Level >= deadCounter)
                     {
-                        createItem(perItemDead, brick, x);
+                        createItem(perItemDead, cellWidth, x);
                         deadCounter = data.Level + deadCycle;
                     }
                 }
-                else if (it < 67)
+                else if (itemRoll < 67)
                 {
-                    createItem(perItemAtkUp, brick, x);
+                    createItem(perItemAtkUp, cellWidth, x);
                 }
-                else if (it < 68)
+                else if (itemRoll < 68)
                 {
-                    createItem(perItemFly, brick, x);
+                    createItem(perItemFly, cellWidth, x);
                 }
-                else if (it < 69)
+                else if (itemRoll < 69)
                 {
-                    createItem(perItemHeavy, brick, x);
+                    createItem(perItemHeavy, cellWidth, x);
                 }
-                else if (it < 71)
+                else if (itemRoll < 71)
                 {
-                    createItem(perItemFast, brick, x);
+                    createItem(perItemFast, cellWidth, x);
                 }
-                else if (it < 73)
+                else if (itemRoll < 73)
                 {
                     // Break and shield items need story progress above 2; otherwise the cell stays
                     // empty.
                     if(data.StoryProgress > 2)
-                        createItem(perItemBreak, brick, x);
+                        createItem(perItemBreak, cellWidth, x);
                 }
-                else if (it < 74)
+                else if (itemRoll < 74)
                 {
                     if (data.StoryProgress > 2)
-                        createItem(perItemShield, brick, x);
+                        createItem(perItemShield, cellWidth, x);
                 }
 
-                else if (!oneBrikcSpawn)
+                else if (!oneBrickSpawn)
                 {
                     gradation = Random.Range(0.8f, 1.2f);
-                    createBrick(brick, (int)(durability * gradation) + 1, x);
-                    oneBrikcSpawn = true;
+                    createBrick(cellWidth, (int)(durability * gradation) + 1, x);
+                    oneBrickSpawn = true;
 
 
                 }
                 else if (addBall == 0)
                 {
-                    createItem(perItemAddBall, brick, x);
+                    createItem(perItemAddBall, cellWidth, x);
                     addBall++;
                     
                 }
