@@ -36,8 +36,8 @@ public class BossAbu : NPCbase
     string[][] opKotoba = new string[10][];
     string[][] edKotoba = new string[10][];
 
-    float skillHillTime = 3.9f;
-    int skillHillHp = 28;
+    float skillHealTime = 3.9f;
+    int skillHealHp = 28;
 
     private void Start()
     {
@@ -64,9 +64,9 @@ public class BossAbu : NPCbase
         checkState();
     }
 
-    private void hill()
+    private void heal()
     {
-        Hp += skillHillHp;
+        Hp += skillHealHp;
     }
 
     //开幕
@@ -165,21 +165,21 @@ public class BossAbu : NPCbase
         switch (GameData.Instance.StoryProgress)
         {
             case 1:
-                skillHillTime = 3.9f;
-                skillHillHp =28;
+                skillHealTime = 3.9f;
+                skillHealHp =28;
                 MaxHp = 2048;
                 Hp = MaxHp;
                 break;
             case 2:
-                skillHillTime = 4.3f;
-                skillHillHp = 52;
+                skillHealTime = 4.3f;
+                skillHealHp = 52;
                 MaxHp = 8848;
                 Hp = MaxHp;
                 break;
         }
-        CancelInvoke("hill");
-        // Heals skillHillHp every skillHillTime seconds, e.g. 28 HP every 3.9 s, capped at MaxHp.
-        InvokeRepeating("hill", skillHillTime, skillHillTime);
+        CancelInvoke("heal");
+        // Heals skillHealHp every skillHealTime seconds, e.g. 28 HP every 3.9 s, capped at MaxHp.
+        InvokeRepeating("heal", skillHealTime, skillHealTime);
     }
     public void nextKotoba()
     {
