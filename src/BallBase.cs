@@ -5,7 +5,7 @@ using UnityEngine;
 /// </summary>
 public abstract class BallBase : MonoBehaviour
 {
-    private int durarity;
+    private int durability;
 
     /// <summary>
     /// 碰撞到底部或方块

@@ -48,7 +48,7 @@ public abstract class BrickBase : MonoBehaviour
         }
     }
 
-    public abstract void hit(int time);
+    public abstract void hit(int damage);
     public abstract void over();
     public abstract void move();
 

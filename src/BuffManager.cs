@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class BuffManager : MonoBehaviour
 { 
-    BuffAtkup atkuup;
+    BuffAtkup atkup;
     BuffBase[] buffs;
 
     /// <summary>

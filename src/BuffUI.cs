@@ -29,16 +29,16 @@ public class BuffUI : MonoBehaviour
             // Checked only while shown, so "UI-out" plays once after every BuffBase on this object
             // has stopped.
             BuffBase[] buffs = transform.GetComponents<BuffBase>();
-            bool flg = false;
+            bool anyOnBuff = false;
             for (int i = 0; i < buffs.Length; i++)
             {
                 if (buffs[i].OnBuff)
                 {
-                    flg = true;
+                    anyOnBuff = true;
                     break;
                 }
             }
-            if (!flg)
+            if (!anyOnBuff)
             {
                 animator.Play("UI-out");
                 show = false;
@@ -76,10 +76,10 @@ public class BuffUI : MonoBehaviour
         // more the tenth is dropped, so 12.3 shows "0:12".
         int time = (int)(t * 10);
         int sec = time / 10;
-        int msc = time % 10;
+        int tenth = time % 10;
         if (sec < 10)
         {
-            str = "0" + sec + "." + msc;
+            str = "0" + sec + "." + tenth;
         }
         else
         {

@@ -201,9 +201,9 @@ public class GameSystem : MonoBehaviour
             playSound(gameoverSound);
             // The saved run is cleared, so a finished game cannot be resumed.
             saveUtil.clearData();
-            string a = string.Empty;
-            string b = string.Empty;
-            string c = string.Empty;
+            string countRecord = string.Empty;
+            string levelRecord = string.Empty;
+            string pointRecord = string.Empty;
             // The record tag is drawn at 65% of the text size, so 40 becomes 26.
             int fontSize = (int)(gameoverData.fontSize * 0.65f);
             // The comparisons are strict, so equalling a record is not marked as new. The ball
@@ -211,21 +211,21 @@ public class GameSystem : MonoBehaviour
             if (data.MaxCount < data.Ball + data.AddBall)
             {
                 data.MaxCount = data.Ball + data.AddBall;
-                a = " <color=red><size=" + fontSize + ">新纪录</size></color>";
+                countRecord = " <color=red><size=" + fontSize + ">新纪录</size></color>";
             }
             if (data.MaxLevel < data.Level)
             {
                 data.MaxLevel = data.Level;
-                b = " <color=red><size=" + fontSize + ">新纪录</size></color>";
+                levelRecord = " <color=red><size=" + fontSize + ">新纪录</size></color>";
             }
             if (data.MaxPoint < data.Point)
             {
                 data.MaxPoint = data.Point;
-                c = " <color=red><size=" + fontSize + ">新纪录</size></color>";
+                pointRecord = " <color=red><size=" + fontSize + ">新纪录</size></color>";
             }
-            gameoverData.text = "得分 " + data.Point + c + "\n"
-                + "回合 " + data.Level + b + "\n"
-                + "数量 " + (data.Ball + data.AddBall) + a;
+            gameoverData.text = "得分 " + data.Point + pointRecord + "\n"
+                + "回合 " + data.Level + levelRecord + "\n"
+                + "数量 " + (data.Ball + data.AddBall) + countRecord;
         }
     }
     /// <summary>
@@ -265,14 +265,14 @@ public class GameSystem : MonoBehaviour
         abu.dismiss();
         bossShow = false;
         gameOverPanel.gameObject.SetActive(false);
-        stratBgm();
+        startBgm();
         overFlag = false;
     }
 
     /// <summary>
     /// 开始播放背景音乐
     /// </summary>
-    private void stratBgm()
+    private void startBgm()
     {
         // Pitch returns to 1 because gameOverBgm lowers it.
         bgmSpeed = 1f;
@@ -340,14 +340,14 @@ public class GameSystem : MonoBehaviour
     /// <summary>
     /// 播放音效
     /// </summary>
-    /// <param name="soundPerfab"></param>
-    public void playSound(GameObject soundPerfab)
+    /// <param name="soundPrefab"></param>
+    public void playSound(GameObject soundPrefab)
     {
         // Nothing plays when volume is at or below 0.015 or when 20 or more AudioSources already
         // exist in the scene.
         if (data.SoundVolume > 0.015f && FindObjectsOfType<AudioSource>().Length < 20)
         {
-            AudioSource asp = Instantiate(soundPerfab).GetComponent<AudioSource>();
+            AudioSource asp = Instantiate(soundPrefab).GetComponent<AudioSource>();
             asp.volume = data.SoundVolume;
         }
     }

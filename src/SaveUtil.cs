@@ -82,7 +82,7 @@ public class SaveUtil
             string states = PlayerPrefs.GetString("savestates", string.Empty);
             // The scroll is cleared and rebuilt first; the state, including the hero reset, is
             // restored after it.
-            resumeScorll(bricks, items);
+            resumeScroll(bricks, items);
             resumeState(states);
 
             // Loading uses up the save: a second load finds nothing until the next autoSave.
@@ -99,7 +99,7 @@ public class SaveUtil
     {
         PlayerPrefs.SetInt("savedata", 0);
     }
-    void resumeScorll(string brickstr,string itemstr)
+    void resumeScroll(string brickstr,string itemstr)
     {
         BrickScroll scroll = Object.FindObjectOfType<BrickScroll>();
         scroll.clear();
