@@ -47,9 +47,6 @@ public class BrickSimple : BrickBase
             Instantiate(brokenEffect, transform.position, Quaternion.Euler(Vector3.zero));
             Destroy(gameObject);
         }
-        else
-        {
-        }
         // Destroy waits until the end of the frame, so these two calls still run on a broken
         // brick.
         setText();

@@ -16,7 +16,7 @@ public class ImagePulse : MonoBehaviour
     void Start()
     {
         // Seconds per beat; BPM 120 gives 0.5.
-        time = 60f / (float)BPM;
+        time = 60f / BPM;
         image = GetComponent<RectTransform>();
         imageScale = image.localScale;
         InvokeRepeating("pulse", 0 , time);

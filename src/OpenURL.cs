@@ -10,8 +10,7 @@ public class OpenURL : MonoBehaviour
     public void openUrl(TextAsset text)
     {
         // The asset's whole text is passed on unchanged, including any trailing newline.
-        string strLink =  text.text;
-        Application.OpenURL(strLink);
+        Application.OpenURL(text.text);
     }
 
 }

@@ -208,8 +208,7 @@ public class SaveUtil
     }
     string bossToStr()
     {
-        string bosss = string.Empty;
-        return bosss;
+        return string.Empty;
     }
     string bricksToStr()
     {
